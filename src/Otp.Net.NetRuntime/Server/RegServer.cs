@@ -18,8 +18,6 @@ namespace RegServer
       string fileToRun = Path.Combine(path, Path.ChangeExtension(Path.GetFileNameWithoutExtension(args[0]), ".exe"));
       if (File.Exists(fileToRun))
       {
-        string str1 = FileVersionInfo.GetVersionInfo(fileToRun).ProductName;
-        FileInfo objInfo2 = new FileInfo(args[0]);
         if (args[1].ToLower().StartsWith("-regserver") || args[1].ToLower().StartsWith("-unregserver") || args[1].ToLower().StartsWith("-service") || args[1].ToLower().StartsWith("/regserver") || args[1].ToLower().StartsWith("/unregserver") || args[1].ToLower().StartsWith("/service"))
         {
           ProcessStartInfo startInfo = new ProcessStartInfo(fileToRun, args[1])
