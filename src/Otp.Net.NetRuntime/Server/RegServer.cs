@@ -13,8 +13,8 @@ namespace RegServer
       // args[0] : name of the server EXE file, looked up in the directory of this program
       // args[1] : switch passed to the server, e.g. "-regserver", "-unregserver" or "-service" (also with "/")
 
-      FileInfo objInfo = new FileInfo(Process.GetCurrentProcess().MainModule.FileName);
-      string path = objInfo.DirectoryName;
+      FileInfo programInfo = new FileInfo(Process.GetCurrentProcess().MainModule.FileName);
+      string path = programInfo.DirectoryName;
       string fileToRun = Path.Combine(path, Path.ChangeExtension(Path.GetFileNameWithoutExtension(args[0]), ".exe"));
       if (File.Exists(fileToRun))
       {
