@@ -30,7 +30,7 @@ namespace RegServer
           {
             if (process.ExitCode != 0)
             {
-              Console.WriteLine("Server execution failed with error 0x" + ((uint) process.ExitCode).ToString("X"));
+              Console.WriteLine("Server execution failed with error 0x" + process.ExitCode.ToString("X"));
               Console.WriteLine("Click ENTER to exit");
               Console.ReadLine();
             }
